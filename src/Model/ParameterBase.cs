@@ -232,6 +232,28 @@ namespace KwlInbetriebnahme.Model
         {
         }
 
+        /// <summary>
+        /// Sets RawValue from the crawler: with sub-IDs all of them joined by "|", otherwise the
+        /// single SubId.
+        /// </summary>
+        protected void ReadRawValue(ParameterCrawler crawler)
+        {
+            string val = "";
+            if (SubIdCount > 0)
+            {
+                for (ushort i = 0; i < SubIdCount; i++)
+                {
+                    if (i != 0) val += "|";
+                    val += crawler.RawValue(ParaId, i);
+                }
+            }
+            else
+            {
+                val = crawler.RawValue(ParaId, SubId);
+            }
+            RawValue = val;
+        }
+
         // Sends RawValue exactly as held, together with SubId. Value is never written, so
         // subclasses that keep a converted form must override this or set RawValue first.
         public virtual void WriteToDevice(HERMES.Interface.Device dev)

@@ -1,5 +1,6 @@
 using System;
 using HERMES.Interface;
+using KwlInbetriebnahme.Generic;
 
 namespace KwlInbetriebnahme.Model
 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using HERMES.Interface;
+using KwlInbetriebnahme.Generic;
 
 namespace KwlInbetriebnahme.Model
 {

@@ -213,7 +213,7 @@ namespace KwlInbetriebnahme.Model
     /// </summary>
     public override void ReadFromDevice(Device dev, ParameterCrawler crawler)
 		{
-            uint[] tmpData = crawler.ReadFromDevice<uint>(549);
+            uint[] tmpData = crawler.ReadFromDevice<uint[]>(549);
 
             byte[] tmp = new byte[tmpData.Length * 4];
             System.Buffer.BlockCopy(tmpData, 0, tmp, 0, tmp.Length);
