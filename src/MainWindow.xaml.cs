@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -7,6 +8,7 @@ using System.Windows.Controls;
 using System.Xml.Serialization;
 using KwlInbetriebnahme.Generic.KwlDataset;
 using KwlInbetriebnahme.Model;
+using KwlInbetriebnahme.Steuerelemente.Picker;
 using Microsoft.Win32;
 
 namespace KwlInbetriebnahme
@@ -139,6 +141,11 @@ namespace KwlInbetriebnahme
             {
                 zeitprogramm.StoreZp = new ZeitprogrammEdit { Tag = new ZeitprogrammTag() };
             }
+            else if (kopie is ParameterIpAdr ip)
+            {
+                var ipAdr = ip.SelectedIp;
+                ip.SelectedIp = new KwlIpAdr(ipAdr.IpAdr1, ipAdr.IpAdr2, ipAdr.IpAdr3, ipAdr.IpAdr4);
+            }
             EditBereich.DataContext = kopie;
             EditBereich.Visibility = Visibility.Visible;
         }
@@ -156,7 +163,8 @@ namespace KwlInbetriebnahme
 
         /// <summary>
         /// Asks first where the entry carries a message, fills the schedule's StoreZp, then writes
-        /// the copy and documents it. A shown schedule is only drawn for its chosen day.
+        /// the copy and documents it. A shown schedule is only drawn for its chosen day; a schedule
+        /// copy without a source day and a sensor name without a sensor type write nothing.
         /// </summary>
         private void Ok_Click(object sender, RoutedEventArgs e)
         {
@@ -171,6 +179,13 @@ namespace KwlInbetriebnahme
                 }
                 EditBereich.DataContext = null;
                 EditBereich.DataContext = anzeige;
+                return;
+            }
+
+            if (kopie is ParameterScheduleCopy quelle && !quelle.ParameterStatesSelection.Any(x => x.Selected)
+                || kopie is ParameterEnOceanAnlernmodus anlernen && OhneSensortyp(anlernen.ParameterCommand, anlernen.SelectedSensorValue)
+                || kopie is ParameterEnOceanDeviceEdit sensor && OhneSensortyp(sensor.ParameterCommand, sensor.SelectedSensorValue))
+            {
                 return;
             }
 
@@ -192,6 +207,11 @@ namespace KwlInbetriebnahme
             _model.WriteParameterToDevice(kopie);
             _model.CreateInstallationDokument(kopie);
             EditorSchliessen();
+        }
+
+        private static bool OhneSensortyp(string befehl, ParameterValueState sensortyp)
+        {
+            return befehl == "SubmitSensorName" && sensortyp == null;
         }
 
         private bool Bestaetigt(EditableParameterBase kopie)
@@ -252,9 +272,17 @@ namespace KwlInbetriebnahme
             }
 
             ExportDataStructure daten;
-            using (var reader = new FileStream(dialog.FileName, FileMode.Open, FileAccess.Read))
+            try
             {
-                daten = (ExportDataStructure)new XmlSerializer(typeof(ExportDataStructure)).Deserialize(reader);
+                using (var reader = new FileStream(dialog.FileName, FileMode.Open, FileAccess.Read))
+                {
+                    daten = (ExportDataStructure)new XmlSerializer(typeof(ExportDataStructure)).Deserialize(reader);
+                }
+            }
+            catch (InvalidOperationException)
+            {
+                UploadStatus.Text = "Werkseinstellungen nicht hochgeladen";
+                return;
             }
 
             string seriennummer = Seriennummer.Text;
