@@ -72,11 +72,13 @@ namespace KwlInbetriebnahme.Generic
                                 {
                                     read_value_zero = read_value_zero.Remove(0, 2);
                                 }
+                                uint value_as_unit_zero;
                                 float value_as_float_zero;
-                                // Only float parsing is used here. Any text that float parsing
-                                // rejects leaves 0 and counts as zero.
+                                // As with IsNotZero, the text is parsed both as hex and as float,
+                                // and it counts as zero only when both results are 0.
+                                uint.TryParse(read_value_zero, NumberStyles.HexNumber, null, out value_as_unit_zero);
                                 float.TryParse(read_value_zero, out value_as_float_zero);
-                                if (read_value_zero != null && value_as_float_zero == 0.0f)
+                                if (read_value_zero != null && value_as_float_zero == 0.0f && value_as_unit_zero == 0)
                                 {
                                     return true;
                                 }
@@ -84,12 +86,13 @@ namespace KwlInbetriebnahme.Generic
                             case "HasValue":
                                 string read_value_eq = crawler.RawValue(ParaId, ParaSubId, false);
                                 float value_as_float_eq;
-                                // float.TryParse uses the current culture, so the decimal
-                                // separator depends on the machine. If either side fails to parse
-                                // it becomes 0, so two unparsable values compare as equal.
+                                // The device text is read in the current culture, the rule's Value
+                                // from the definitions with a dot as decimal separator. If either
+                                // side fails to parse it becomes 0, so two unparsable values
+                                // compare as equal.
                                 float.TryParse(read_value_eq, out value_as_float_eq);
                                 float set_value_eq;
-                                float.TryParse(Value, out set_value_eq);
+                                float.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out set_value_eq);
                                 // This is an exact float comparison with no tolerance.
                                 if (set_value_eq == value_as_float_eq)
                                 {
@@ -100,7 +103,7 @@ namespace KwlInbetriebnahme.Generic
                                 float value_as_float_lower;
                                 float.TryParse(crawler.RawValue(ParaId, ParaSubId, false), out value_as_float_lower);
                                 float set_value_lower;
-                                float.TryParse(Value, out set_value_lower);
+                                float.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out set_value_lower);
                                 // The comparison is strict, so an equal value returns false.
                                 if (value_as_float_lower < set_value_lower)
                                 {
@@ -110,7 +113,7 @@ namespace KwlInbetriebnahme.Generic
                             case "IsGreater":
                                 float set_value_greater, value_as_float_greater;
                                 float.TryParse(crawler.RawValue(ParaId, ParaSubId, false), out value_as_float_greater);
-                                float.TryParse(Value, out set_value_greater);
+                                float.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out set_value_greater);
                                 // The comparison is strict, so an equal value returns false.
                                 if (value_as_float_greater > set_value_greater)
                                 {
@@ -161,7 +164,7 @@ namespace KwlInbetriebnahme.Generic
                 {
                     // A leading underscore inverts the result of the named rule. For example,
                     // "_ServiceMode" with IsServiceMode true gives State false.
-                    if (tmpStr.ElementAt(0) == '_')
+                    if (tmpStr.Length > 0 && tmpStr.ElementAt(0) == '_')
                     {
                         isInverted = true;
                         tmpStr = tmpStr.Remove(0, 1);

@@ -116,8 +116,8 @@ namespace KwlInbetriebnahme.Model
 
         /// <summary>
         /// Restores a dataset file onto the connected device. Parameter 96 is set to "1" before the
-        /// transfer and back to "0" after it, so the device sees the whole upload bracketed by this
-        /// flag; an exception in between leaves it at "1".
+        /// transfer and back to "0" after it, also when the transfer throws, so the device sees the
+        /// whole upload bracketed by this flag.
         /// </summary>
         private void WriteDatasetToDevice(Device dev, string Filename)
         {
@@ -127,6 +127,8 @@ namespace KwlInbetriebnahme.Model
 
                 Parameter param = dev.Parameters[96];
                 param.WriteToDevice("1");
+                try
+                {
 
                 // Progressbar berechnen
                 if (dev2.Parameters.Count > 0)
@@ -208,8 +210,11 @@ namespace KwlInbetriebnahme.Model
                 // Forces the bar to exactly 100, covering floating-point rounding of the summed
                 // steps.
                 ProgressValue = ProgressMax;
-
-                param.WriteToDevice("0");
+                }
+                finally
+                {
+                    param.WriteToDevice("0");
+                }
         }
         /// <summary>
         /// Parameters that must not be copied from a file to a device, including 92 (date and

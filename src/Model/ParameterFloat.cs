@@ -28,17 +28,10 @@ namespace KwlInbetriebnahme.Model
                 }
                 // HeatingValue.... 
                 float rawval = 0;
-                int rawval2 = 0;
                 // An unparsable RawValue shows as 0 in the format.
                 float.TryParse(RawValue, out rawval);
-                // Input text is the value rounded to a whole number; Convert throws for values
-                // outside Int16/UInt16 range.
-                if (rawval < 0)
-                    rawval2 = Convert.ToInt16(rawval);
-                else
-                    rawval2 = Convert.ToUInt16(rawval);
-
-                this.InputValue = rawval2.ToString();
+                // Input text is the value itself, so validating it keeps the fraction.
+                this.InputValue = rawval.ToString();
                 return string.Format(this.Format, rawval);
             }         
                

@@ -71,16 +71,9 @@ namespace KwlInbetriebnahme.Model
                 }
                 // HeatingValue.... 
                 float rawval = 0;
-                int rawval2 = 0;
                 float.TryParse(RawValue, out rawval);
-                // Input text is the value rounded to a whole number, signed below zero and
-                // unsigned otherwise; Convert throws outside Int16/UInt16 range, e.g. for 70000.
-                if (rawval < 0)
-                    rawval2 = Convert.ToInt16(rawval);
-                else
-                    rawval2 = Convert.ToUInt16(rawval);
-
-                this.InputValue = rawval2.ToString();
+                // Input text is the value itself, so validating it keeps the fraction.
+                this.InputValue = rawval.ToString();
                 return string.Format(this.Format, rawval);
             }
         }

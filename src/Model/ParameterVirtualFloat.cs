@@ -74,23 +74,23 @@ namespace KwlInbetriebnahme.Model
                     }
                     else
                     {
-                        // For zero or negative values the integer part is floored, so borrows
-                        // adjust temp1 the opposite way to the positive branch.
+                        // For zero or negative values temp1 holds the floored integer part and
+                        // temp2 the fraction above it, so rounding carries as in the positive
+                        // branch, e.g. -1.1 becomes -1.0 and -1.6 becomes -1.5.
                         switch (temp2 & 0xC000)
                         {
                             case 0x0000:
                                 temp2 = 0x0000;
-                                temp1 -= 0x10000;
                                 break;
                             case 0x4000:
                                 temp2 = 0x8000;
-                                temp1 -= 0x10000;
                                 break;
                             case 0x8000:
                                 temp2 = 0x8000;
                                 break;
                             case 0xC000:
                                 temp2 = 0x0000;
+                                temp1 += 0x10000;
                                 break;
                         }
                     }

@@ -63,8 +63,8 @@ namespace KwlInbetriebnahme.Model
                                 return App.Instance.TryFindResource("nein") as string;
                             case "1":
                                 return App.Instance.TryFindResource("ja") as string;
-                            // For sensor 1, raw values 1 and 2 both mean yes; for sensor 2, only 2
-                            // does.
+                            // Raw values 1 and 2 both mean yes: for sensor 2, reading shows 1 and
+                            // writing stores 2.
                             case "2":
                                 return App.Instance.TryFindResource("ja") as string;
                         }
@@ -75,7 +75,7 @@ namespace KwlInbetriebnahme.Model
                             case "0":
                                 return App.Instance.TryFindResource("nein") as string;
                             case "1":
-                                return App.Instance.TryFindResource("nein") as string;
+                                return App.Instance.TryFindResource("ja") as string;
                             case "2":
                                 return App.Instance.TryFindResource("ja") as string;
                         }
@@ -220,6 +220,7 @@ namespace KwlInbetriebnahme.Model
                 case "Raumfilter":
                     dev.Parameters[ParaId].WriteToDevice(RawValue, SubId);
                     break;
+                case "WebserverReset":
                 case "EnOceanDeleteAll":
                     dev.Parameters[ParaId].WriteToDevice(RawValue, SubId);
                     break;
@@ -253,15 +254,16 @@ namespace KwlInbetriebnahme.Model
         public override void ReadFromDevice(Device dev, ParameterCrawler crawler)
         {
             var val = CreateValueString(Identifier, crawler);
-            // CreateNameString may itself assign RawValue for some identifiers, before the
-            // comparison below.
+            var alterWert = RawValue;
+            // CreateNameString may itself assign RawValue for some identifiers, so the comparison
+            // below uses the value from before it.
             var name = CreateNameString(Identifier, crawler);
 
             if (App.Current != null)
             {
                 try
                 {
-                    if (RawValue != val)
+                    if (alterWert != val)
                     {
                         App.Current.Dispatcher.Invoke(() => RawValue = val);
                         OnPropertyChanged("VirtualValue");

@@ -33,6 +33,7 @@ namespace KwlInbetriebnahme.Tests
         [InlineData("NotOemMode", true)]
         [InlineData("Unbekannt", true)]
         [InlineData("_Unbekannt", false)]
+        [InlineData("", true)]
         public void CheckDependency_ModusUndFesteKennungen(string kennung, bool erwartet)
         {
             Assert.Equal(erwartet, Pruefe(new ParameterVisibilityDependency { Identifier = kennung }, new Device(), service: true, oem: false));
@@ -82,6 +83,7 @@ namespace KwlInbetriebnahme.Tests
         [InlineData("IsNotZero", "0x00", null, false)]
         [InlineData("IsZero", "0", null, true)]
         [InlineData("IsZero", "3", null, false)]
+        [InlineData("IsZero", "0x0A", null, false)]
         [InlineData("HasValue", "5", "5", true)]
         [InlineData("HasValue", "6", "5", false)]
         [InlineData("IsLower", "4", "5", true)]
@@ -95,6 +97,23 @@ namespace KwlInbetriebnahme.Tests
             var device = geraetewert == null ? new Device() : TestGeraet.Mit((200, new[] { "7", geraetewert }));
 
             Assert.Equal(erwartet, Pruefe(Operation(anweisung, sollwert), device));
+        }
+
+        [Fact]
+        public void Operation_RegelwertMitPunktAuchBeiKommaKultur()
+        {
+            var kultur = System.Globalization.CultureInfo.CurrentCulture;
+            try
+            {
+                System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                var device = TestGeraet.Mit((200, new[] { "7", 0.6f.ToString() }));
+
+                Assert.True(Pruefe(Operation("IsGreater", "0.5"), device));
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = kultur;
+            }
         }
 
         [Fact]

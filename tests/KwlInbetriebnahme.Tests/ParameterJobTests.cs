@@ -164,6 +164,7 @@ namespace KwlInbetriebnahme.Tests
         [InlineData("DuoCfgSensor2JaNein", "1", "9|9|9|9|2")]
         [InlineData("DuoCfgSensor2JaNein", "0", "9|9|9|9|0")]
         [InlineData("FilterGeraet", "1", "9|9|9|9|1")]
+        [InlineData("WebserverReset", "1", "9|9|9|9|1")]
         public void VirtuellerZustand_SchreibtJeKennung(string identifier, string rawValue, string erwartet)
         {
             Assert.Equal(erwartet, Luftstufe(identifier, rawValue));
@@ -196,6 +197,27 @@ namespace KwlInbetriebnahme.Tests
             Assert.Null(((IDataErrorInfo)wert)["InputValue"]);
             Assert.True(wert.IsOkButtonEnabled);
             Assert.Equal("30", wert.RawValue);
+        }
+
+        /// <summary>
+        /// Opening the editor shows the value in the input field, which is validated at once.
+        /// </summary>
+        [Theory]
+        [InlineData(false, 21.5f)]
+        [InlineData(false, 70000f)]
+        [InlineData(true, -40000f)]
+        public void Float_EingabefeldBehaeltDenWert(bool mitGrenzenVomGeraet, float wert)
+        {
+            var parameter = mitGrenzenVomGeraet ? new ParameterFloatWithMinMaxDependency() : new ParameterFloat();
+            parameter.MinValue = -100000;
+            parameter.MaxValue = 100000;
+            parameter.Format = "{0:0.0}";
+            parameter.IsElementEnabledStyle = true;
+            parameter.RawValue = wert.ToString();
+
+            Assert.Equal(string.Format("{0:0.0}", wert), parameter.Value);
+            Assert.Null(((IDataErrorInfo)parameter)["InputValue"]);
+            Assert.Equal(wert.ToString(), parameter.RawValue);
         }
 
         [Theory]
