@@ -299,9 +299,9 @@ namespace KwlInbetriebnahme.Generic
                 {
                     // All three status bytes are read before any is checked, so a failure in any
                     // one read returns false.
-                    Byte Status_Verschmutzung_LB = crawler.ReadFromDevice<Byte>((ushort)2801, (ushort)0);
-                    Byte Status_Verschmutzung_FB = crawler.ReadFromDevice<Byte>((ushort)2804, (ushort)0);
-                    Byte Status_Verschmutzung_AB = crawler.ReadFromDevice<Byte>((ushort)2807, (ushort)0);
+                    Byte Status_Verschmutzung_LB = crawler.ReadFromDevice<Byte>(2801, 0);
+                    Byte Status_Verschmutzung_FB = crawler.ReadFromDevice<Byte>(2804, 0);
+                    Byte Status_Verschmutzung_AB = crawler.ReadFromDevice<Byte>(2807, 0);
 
                     // The rule is true if any one of the three status bytes is nonzero.
                     if (Status_Verschmutzung_FB != 0 || Status_Verschmutzung_AB != 0 || Status_Verschmutzung_LB != 0)
@@ -333,7 +333,7 @@ namespace KwlInbetriebnahme.Generic
             {
                 try
                 {
-                    UInt32 Aktive_Hinweise = crawler.ReadFromDevice<UInt32>((ushort)521, (ushort)0);
+                    UInt32 Aktive_Hinweise = crawler.ReadFromDevice<UInt32>(521, 0);
                     // Bits 0 to 4 are cleared from the mask, which gives 0xFFFFFFE0. Only bits 5
                     // and above count. For example, 0x11 masks to 0 and gives false, while 0x21
                     // masks to 0x20 and gives true.
@@ -369,7 +369,7 @@ namespace KwlInbetriebnahme.Generic
                 try
                 {
                     bool ret = false;
-                    Byte[] Aktive_Hinweise = crawler.ReadFromDevice<Byte[]>((ushort)1502);
+                    Byte[] Aktive_Hinweise = crawler.ReadFromDevice<Byte[]>(1502);
                     
                     // An empty array leaves ret false.
                     foreach (Byte b in Aktive_Hinweise)
@@ -400,7 +400,7 @@ namespace KwlInbetriebnahme.Generic
             {
                 try
                 {
-                    Byte Status_Fehlerflag = crawler.ReadFromDevice<Byte>((ushort)300, (ushort)0);
+                    Byte Status_Fehlerflag = crawler.ReadFromDevice<Byte>(300, 0);
 
                     // Any nonzero value of the status byte counts as an active fault.
                     if (Status_Fehlerflag != 0)

@@ -190,13 +190,13 @@ namespace KwlInbetriebnahme.Model
 
             // The compound &= does not short-circuit, so every lookup runs. If any of the seven
             // parameters is missing, the method returns false before writing anything.
-            isSuccessRead &= Device.Parameters.TryGetValue((ushort)2003, out HERMES.Interface.Parameter CoreDataFlagPara);
-            isSuccessRead &= Device.Parameters.TryGetValue((ushort)2004, out HERMES.Interface.Parameter CoreDataSetCountPara);
-            isSuccessRead &= Device.Parameters.TryGetValue((ushort)2000, out HERMES.Interface.Parameter CoreDataIdPara);
-            isSuccessRead &= Device.Parameters.TryGetValue((ushort)2001, out HERMES.Interface.Parameter CoreDataSubIdPara);
-            isSuccessRead &= Device.Parameters.TryGetValue((ushort)2002, out HERMES.Interface.Parameter CoreDataValuePara);
-            isSuccessRead &= Device.Parameters.TryGetValue((ushort)4, out HERMES.Interface.Parameter debuglogPara);
-            isSuccessRead &= Device.Parameters.TryGetValue((ushort)94, out HERMES.Interface.Parameter serialNumberPara);
+            isSuccessRead &= Device.Parameters.TryGetValue(2003, out HERMES.Interface.Parameter CoreDataFlagPara);
+            isSuccessRead &= Device.Parameters.TryGetValue(2004, out HERMES.Interface.Parameter CoreDataSetCountPara);
+            isSuccessRead &= Device.Parameters.TryGetValue(2000, out HERMES.Interface.Parameter CoreDataIdPara);
+            isSuccessRead &= Device.Parameters.TryGetValue(2001, out HERMES.Interface.Parameter CoreDataSubIdPara);
+            isSuccessRead &= Device.Parameters.TryGetValue(2002, out HERMES.Interface.Parameter CoreDataValuePara);
+            isSuccessRead &= Device.Parameters.TryGetValue(4, out HERMES.Interface.Parameter debuglogPara);
+            isSuccessRead &= Device.Parameters.TryGetValue(94, out HERMES.Interface.Parameter serialNumberPara);
 
             OnFactoryDatasetUploadProgressChange(progress, new EventArgs());
 

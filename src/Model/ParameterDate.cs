@@ -17,16 +17,16 @@ namespace KwlInbetriebnahme.Model
     {
       // Date lives in sub-IDs 0 (year), 1 (month) and 2 (day) of parameter 92, which it shares
       // with ParameterTime.
-      dev.Parameters[(ushort)92].WriteToDevice<ushort>((ushort)SelectedDate.Year, 0);
-      dev.Parameters[(ushort)92].WriteToDevice<ushort>((ushort)SelectedDate.Month, 1);
-      dev.Parameters[(ushort)92].WriteToDevice<ushort>((ushort)SelectedDate.Day, 2);
+      dev.Parameters[92].WriteToDevice<ushort>((ushort)SelectedDate.Year, 0);
+      dev.Parameters[92].WriteToDevice<ushort>((ushort)SelectedDate.Month, 1);
+      dev.Parameters[92].WriteToDevice<ushort>((ushort)SelectedDate.Day, 2);
     }
 
     public override void ReadFromDevice(Device dev, ParameterCrawler crawler)
     {
-      string val1 = crawler.RawValue((ushort)92, 0);
-      string val2 = crawler.RawValue((ushort)92, 1);
-      string val3 = crawler.RawValue((ushort)92, 2);
+      string val1 = crawler.RawValue(92, 0);
+      string val2 = crawler.RawValue(92, 1);
+      string val3 = crawler.RawValue(92, 2);
 
       // Stored day first, so Value renders "DD.MM.YYYY", e.g. "7|3|2020" becomes "07.03.2020".
       string val = val3 + "|" + val2 + "|" + val1;

@@ -178,55 +178,55 @@ namespace KwlInbetriebnahme.Model
 				case "VentZuluft":
 					if (this.IsEnabled)
 					{
-						dev.Parameters[(ushort)151].WriteToDevice((byte)0);
-						dev.Parameters[(ushort)152].WriteToDevice((byte)0);
-						dev.Parameters[(ushort)155].WriteToDevice((byte)0);
+						dev.Parameters[151].WriteToDevice((byte)0);
+						dev.Parameters[152].WriteToDevice((byte)0);
+						dev.Parameters[155].WriteToDevice((byte)0);
 					}
 					else
 					{
-                        dev.Parameters[(ushort)151].WriteToDevice((byte)1);
-						dev.Parameters[(ushort)152].WriteToDevice((byte)0);
-						dev.Parameters[(ushort)155].WriteToDevice((byte)2);
+                        dev.Parameters[151].WriteToDevice((byte)1);
+						dev.Parameters[152].WriteToDevice((byte)0);
+						dev.Parameters[155].WriteToDevice((byte)2);
 					}
 					break;
 				case "VentAbluft":
 					if (this.IsEnabled)
 					{
-						dev.Parameters[(ushort)151].WriteToDevice((byte)0);
-						dev.Parameters[(ushort)152].WriteToDevice((byte)0);
-						dev.Parameters[(ushort)155].WriteToDevice((byte)0);
+						dev.Parameters[151].WriteToDevice((byte)0);
+						dev.Parameters[152].WriteToDevice((byte)0);
+						dev.Parameters[155].WriteToDevice((byte)0);
 					}
 					else
 					{
-						dev.Parameters[(ushort)151].WriteToDevice((byte)0);
-                        dev.Parameters[(ushort)152].WriteToDevice((byte)1);
-						dev.Parameters[(ushort)155].WriteToDevice((byte)2);						
+						dev.Parameters[151].WriteToDevice((byte)0);
+                        dev.Parameters[152].WriteToDevice((byte)1);
+						dev.Parameters[155].WriteToDevice((byte)2);						
 					}
 					break;
 				case "PtcRegister":
 					if (this.IsEnabled)
 					{
-						dev.Parameters[(ushort)156].WriteToDevice((byte)0);
-						dev.Parameters[(ushort)151].WriteToDevice((byte)0);
-						dev.Parameters[(ushort)155].WriteToDevice((byte)0);
+						dev.Parameters[156].WriteToDevice((byte)0);
+						dev.Parameters[151].WriteToDevice((byte)0);
+						dev.Parameters[155].WriteToDevice((byte)0);
 					}
 					else
 					{
                         // PTC uses mode 3 rather than 2; ReadFromDevice decides its state from
                         // parameter 156 alone.
-                        dev.Parameters[(ushort)151].WriteToDevice((byte)1);
-						dev.Parameters[(ushort)155].WriteToDevice((byte)3);
-                        dev.Parameters[(ushort)156].WriteToDevice((byte)1);
+                        dev.Parameters[151].WriteToDevice((byte)1);
+						dev.Parameters[155].WriteToDevice((byte)3);
+                        dev.Parameters[156].WriteToDevice((byte)1);
 					}
 					break;
 				case "Alarmkontakt":
 					if (this.IsEnabled)
 					{
-						dev.Parameters[(ushort)157].WriteToDevice((byte)0);
+						dev.Parameters[157].WriteToDevice((byte)0);
 					}
 					else
 					{
-                        dev.Parameters[(ushort)157].WriteToDevice((byte)1);
+                        dev.Parameters[157].WriteToDevice((byte)1);
 					}
 					break;
 			

@@ -27,15 +27,15 @@ namespace KwlInbetriebnahme.Model
     {
       // Time lives in sub-IDs 3 (hours) and 4 (minutes) of parameter 92; seconds in sub-ID 5 are
       // always written as 0.
-      dev.Parameters[(ushort)92].WriteToDevice<ushort>((ushort)SelectedTime.Hours, 3);
-      dev.Parameters[(ushort)92].WriteToDevice<ushort>((ushort)SelectedTime.Minutes, 4);
-      dev.Parameters[(ushort)92].WriteToDevice<ushort>((ushort)0, 5);
+      dev.Parameters[92].WriteToDevice<ushort>((ushort)SelectedTime.Hours, 3);
+      dev.Parameters[92].WriteToDevice<ushort>((ushort)SelectedTime.Minutes, 4);
+      dev.Parameters[92].WriteToDevice<ushort>(0, 5);
     }
 
     public override void ReadFromDevice(Device dev, ParameterCrawler crawler)
     {
-      string val3 = crawler.RawValue((ushort)92, 3);
-      string val4 = crawler.RawValue((ushort)92, 4);
+      string val3 = crawler.RawValue(92, 3);
+      string val4 = crawler.RawValue(92, 4);
 
       // RawValue holds "hours|minutes", which Value renders as "HH:MM", e.g. "9|5" becomes
       // "09:05".

@@ -285,32 +285,32 @@ namespace KwlInbetriebnahme.Model
             switch (Ident)
             {
                 case "HomeBetriebsart":
-                    RawValue = ((ParameterCrawler)crawler).RawValue(0x20A, 0);
+                    RawValue = crawler.RawValue(0x20A, 0);
                     return this.Value;
                 case "DuoHomeBetriebsart":
-                    RawValue = ((ParameterCrawler)crawler).RawValue(ParaId, SubId);
+                    RawValue = crawler.RawValue(ParaId, SubId);
                     return this.Value;
                 case "HomeLuftstufe":
                     // If 0x1E5 reads "1", the name is returned without touching RawValue;
                     // CreateValueString reports "6" for this case.
-                    if (((ParameterCrawler)crawler).RawValue(0x1E5, 0) == "1")
+                    if (crawler.RawValue(0x1E5, 0) == "1")
                     {
                         OnPropertyChanged("VirtualValue");
                         return Name;
                     }
                     else
-                        if (((ParameterCrawler)crawler).RawValue(0xE5, 0) == "1")
+                        if (crawler.RawValue(0xE5, 0) == "1")
                         RawValue = "5";
                     else
-                        RawValue = ((ParameterCrawler)crawler).RawValue(0xe2, 0);
+                        RawValue = crawler.RawValue(0xe2, 0);
                     return this.Value;
                 case "DuoHomeLuftstufe":
-                    if (((ParameterCrawler)crawler).RawValue(0x1F9, 0) == "1")
+                    if (crawler.RawValue(0x1F9, 0) == "1")
                         RawValue = "5";
-                    else if (((ParameterCrawler)crawler).RawValue(0x1FE, 0) == "1")
+                    else if (crawler.RawValue(0x1FE, 0) == "1")
                         RawValue = "6";
                     else
-                        RawValue = ((ParameterCrawler)crawler).RawValue(0x1f6, SubId);
+                        RawValue = crawler.RawValue(0x1f6, SubId);
                     return this.Value;
                 case "Schaltkontakt":
                     return Name;
@@ -335,52 +335,52 @@ namespace KwlInbetriebnahme.Model
             switch (Ident)
             {
                 case "HomeBetriebsart":
-                    return ((ParameterCrawler)crawler).RawValue(0x20A, 0).ToString();
+                    return crawler.RawValue(0x20A, 0).ToString();
                 case "DuoHomeBetriebsart":
-                    return ((ParameterCrawler)crawler).RawValue(ParaId, SubId).ToString();
+                    return crawler.RawValue(ParaId, SubId).ToString();
                 case "HomeLuftstufe":
-                    if (((ParameterCrawler)crawler).RawValue(0x1E5, 0) == "1")
+                    if (crawler.RawValue(0x1E5, 0) == "1")
                         return "6";
-                    if (((ParameterCrawler)crawler).RawValue(0xE5, 0) == "1")
+                    if (crawler.RawValue(0xE5, 0) == "1")
                         return "5";
-                    return ((ParameterCrawler)crawler).RawValue(0xe2, 0).ToString();
+                    return crawler.RawValue(0xe2, 0).ToString();
                 case "DuoHomeLuftstufe":
-                    if (((ParameterCrawler)crawler).RawValue(0x1F9, 0) == "1")
+                    if (crawler.RawValue(0x1F9, 0) == "1")
                         return "5";
-                    if (((ParameterCrawler)crawler).RawValue(0x1FE, 0) == "1")
+                    if (crawler.RawValue(0x1FE, 0) == "1")
                         return "6";
-                    return ((ParameterCrawler)crawler).RawValue(0x1f6, SubId).ToString();
+                    return crawler.RawValue(0x1f6, SubId).ToString();
                 case "HomeJahreszeit":
-                    return ((ParameterCrawler)crawler).RawValue(0x20B, 0).ToString();
+                    return crawler.RawValue(0x20B, 0).ToString();
                 case "Schaltkontakt":
-                    return ((ParameterCrawler)crawler).RawValue(ParaId, SubId).ToString();
+                    return crawler.RawValue(ParaId, SubId).ToString();
                 case "WebserverReset":
-                    return ((ParameterCrawler)crawler).RawValue(ParaId, SubId);
+                    return crawler.RawValue(ParaId, SubId);
                 case "FilterGeraet":
                 case "FilterAussen":
                 case "FilterRaum":
-                    return ((ParameterCrawler)crawler).RawValue(ParaId, SubId);
+                    return crawler.RawValue(ParaId, SubId);
                 case "DuoCfgSensor1":
-                    if (((ParameterCrawler)crawler).RawValue(ParaId, SubId) == "0")
+                    if (crawler.RawValue(ParaId, SubId) == "0")
                         return "0";
                     else return "1";
                 case "Geraetefilter":
-                    return ((ParameterCrawler)crawler).RawValue(0xAF1, 0);
+                    return crawler.RawValue(0xAF1, 0);
                 case "Aussenfilter":
-                    return ((ParameterCrawler)crawler).RawValue(0xAF4, 0);
+                    return crawler.RawValue(0xAF4, 0);
                 case "Raumfilter":
-                    return ((ParameterCrawler)crawler).RawValue(0xAF7, 0);
+                    return crawler.RawValue(0xAF7, 0);
                 case "EnOceanDeleteAll":
                     // Always "0", so the delete action starts unselected after every read.
                     return "0";
                 case "DuoCfgSensor1JaNein":
-                    if (((ParameterCrawler)crawler).RawValue(ParaId, SubId) == "0")
+                    if (crawler.RawValue(ParaId, SubId) == "0")
                         return "0";
                     else return "1";
                 case "DuoCfgSensor2JaNein":
                     // Device value 2 means sensor 2 is used and is shown as "1"; any other value
                     // shows "0".
-                    if (((ParameterCrawler)crawler).RawValue(ParaId, SubId) == "2")
+                    if (crawler.RawValue(ParaId, SubId) == "2")
                         return "1";
                     else return "0";
                 default:
