@@ -232,11 +232,10 @@ namespace KwlInbetriebnahme.Generic
 
         public override bool Equals(object obj)
         {
-            bool equals = true;
             ParameterVisibilityDependency dependency = obj as ParameterVisibilityDependency;
             // Only Identifier is compared, so two dependencies with different operations but the
             // same Identifier are equal. Two with a null Identifier are also equal.
-            return null != dependency && equals & ObjectCompare(this.Identifier, dependency.Identifier);
+            return null != dependency && ObjectCompare(this.Identifier, dependency.Identifier);
         }
 
         /// <summary>

@@ -83,10 +83,8 @@ namespace KwlInbetriebnahme.Model
 
                     foreach (ParameterBase para in CompleteParameterList)
                     {
-                        var name = para.Name;
                         // Parameter vom Gerät auslesen und zwischenspeichern
                         para.ReadFromDevice(Device, ParaCrawler);
-                        var isFooterVisible = para.GetProperty("IsOkButtonVisible");
                         
                         //Sichtbarkeitsabhänigkeiten prüfen
                         bool vis = true;
@@ -547,8 +545,6 @@ namespace KwlInbetriebnahme.Model
         public static Model AddDokumentationParameter(Model oldModel, String path)
         {
 
-            var tmpModel = oldModel;
-
             var pathList = new List<string>();
             String[] pathArray = Directory.GetDirectories(path);
             pathList.AddRange(pathArray);
@@ -628,12 +624,12 @@ namespace KwlInbetriebnahme.Model
                                         pdfPara.ParameterStates.Add(trueValue);
                                         pdfPara.ParameterStates.Add(falseValue);
 
-                                        tmpModel.CompleteParameterList.Add(pdfPara);
+                                        oldModel.CompleteParameterList.Add(pdfPara);
                                     }
                                 }
 
                                 // The group is appended after its PDF entries.
-                                tmpModel.CompleteParameterList.Add(groupPara);
+                                oldModel.CompleteParameterList.Add(groupPara);
                             }
                         }
                     }
@@ -644,7 +640,7 @@ namespace KwlInbetriebnahme.Model
                 }
             }
 
-            return tmpModel;
+            return oldModel;
         }
 
 

@@ -410,8 +410,7 @@ namespace KwlInbetriebnahme.Model
 					case "DeleteDevice":
 						// The teach-out parameter takes a 1-based device number, so SubId 0
 						// deletes device 1; SubId 255 would wrap to 0.
-						byte temp =(byte)(SubId + 1); 
-						dev.Parameters[EnOceanTeachOutDevice].WriteToDevice<byte>(temp, 0);
+						dev.Parameters[EnOceanTeachOutDevice].WriteToDevice<byte>((byte)(SubId + 1), 0);
 						break;
 
 				}

@@ -45,7 +45,7 @@ namespace KwlInbetriebnahme.Model
         {
             var jahreszeit = crawler.ReadFromDevice<ushort>(0x20B, 0);
             // Only season value 1 counts as summer.
-            IstSommer = jahreszeit == 1 ? true : false;
+            IstSommer = jahreszeit == 1;
             base.ReadFromDevice(dev, crawler);
         }
     }
