@@ -47,54 +47,54 @@ namespace KwlInbetriebnahme.Model
 
                     // Value is moved to 16.16 fixed point so it can be rounded to the nearest half
                     // in the fraction bits.
-                    int csm1 = (int)(rawval * 65536);
-                    int temp1 = (int)(csm1 & 0xffff0000);
-                    int temp2 = (int)(csm1 & 0x0000ffff);
+                    int fixedPoint = (int)(rawval * 65536);
+                    int integerPart = (int)(fixedPoint & 0xffff0000);
+                    int fraction = fixedPoint & 0x0000ffff;
                     
                     if (rawval > 0)
                     {
                         // Positive values round to the nearest 0.5 from the top two fraction bits,
                         // e.g. 21.8 becomes 22.0 and 21.3 becomes 21.5.
-                        switch (temp2 & 0xC000)
+                        switch (fraction & 0xC000)
                         {
                             case 0x0000:
-                                temp2 = 0x0000;
+                                fraction = 0x0000;
                                 break;
                             case 0x4000:
-                                temp2 = 0x8000;
+                                fraction = 0x8000;
                                 break;
                             case 0x8000:
-                                temp2 = 0x8000;
+                                fraction = 0x8000;
                                 break;
                             case 0xC000:
-                                temp2 = 0x0000;
-                                temp1 += 0x10000;
+                                fraction = 0x0000;
+                                integerPart += 0x10000;
                                 break;
                         }
                     }
                     else
                     {
-                        // For zero or negative values temp1 holds the floored integer part and
-                        // temp2 the fraction above it, so rounding carries as in the positive
-                        // branch, e.g. -1.1 becomes -1.0 and -1.6 becomes -1.5.
-                        switch (temp2 & 0xC000)
+                        // For zero or negative values integerPart is floored and fraction lies above
+                        // it, so rounding carries as in the positive branch, e.g. -1.1 becomes -1.0
+                        // and -1.6 becomes -1.5.
+                        switch (fraction & 0xC000)
                         {
                             case 0x0000:
-                                temp2 = 0x0000;
+                                fraction = 0x0000;
                                 break;
                             case 0x4000:
-                                temp2 = 0x8000;
+                                fraction = 0x8000;
                                 break;
                             case 0x8000:
-                                temp2 = 0x8000;
+                                fraction = 0x8000;
                                 break;
                             case 0xC000:
-                                temp2 = 0x0000;
-                                temp1 += 0x10000;
+                                fraction = 0x0000;
+                                integerPart += 0x10000;
                                 break;
                         }
                     }
-                    rawval = ((float)temp1 + temp2) / 65536.0f;
+                    rawval = ((float)integerPart + fraction) / 65536.0f;
                     return string.Format(this.Format, rawval);
 
                 default:
