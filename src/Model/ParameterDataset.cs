@@ -122,45 +122,45 @@ namespace KwlInbetriebnahme.Model
         private void WriteDatasetToDevice(Device dev, string Filename)
         {
                 // Datensatz laden
-                Device dev2 = Device.ReadFromFile(Filename);
+                Device fileDev = Device.ReadFromFile(Filename);
                 double ProgressPerParameter = 0;
 
-                Parameter param = dev.Parameters[96];
-                param.WriteToDevice("1");
+                Parameter transferFlag = dev.Parameters[96];
+                transferFlag.WriteToDevice("1");
                 try
                 {
 
                 // Progressbar berechnen
-                if (dev2.Parameters.Count > 0)
+                if (fileDev.Parameters.Count > 0)
                 {
                     // Progress is shared evenly across the file's parameters, e.g. 200 parameters
                     // give 0.5 per step. An empty file keeps the step at 0 and the bar jumps
                     // straight to the end.
-                    ProgressPerParameter = 100f / dev2.Parameters.Count;
+                    ProgressPerParameter = 100f / fileDev.Parameters.Count;
                 }
 
-                // dev2 is already dereferenced above this check, so a null result from
+                // fileDev is already dereferenced above this check, so a null result from
                 // ReadFromFile fails before reaching it.
-                if (dev2 != null && dev != null)
+                if (fileDev != null && dev != null)
                 {
-                foreach (Parameter param2 in dev2.Parameters.Values)
+                foreach (Parameter filePara in fileDev.Parameters.Values)
                 {
-                    Parameter param3;
+                    Parameter devicePara;
 
                     // Datenbanken übereinstimmend
-                    if (dev.Parameters.TryGetValue(param2.ParameterID, out param3))
+                    if (dev.Parameters.TryGetValue(filePara.ParameterID, out devicePara))
                     {
                         // Wird im aktuellen Geraet schreibend ODER schreibend/lesend Verwendet
-                        if ((param2.AccessModes & ParameterAccessMode.WriteActive) > ParameterAccessMode.Unnamed )
+                        if ((filePara.AccessModes & ParameterAccessMode.WriteActive) > ParameterAccessMode.Unnamed )
                         {
                             // Parameter hat keine Werte zum Schreiben
-                            if (param2.Values == null)
+                            if (filePara.Values == null)
                             {
                                 ProgressValue += ProgressPerParameter;
                                 continue;
                             }
                             else
-                                if (!IsValidParameterForTransfer(param2.ParameterID))
+                                if (!IsValidParameterForTransfer(filePara.ParameterID))
                                 {
                                     ProgressValue += ProgressPerParameter;
                                     continue;
@@ -171,9 +171,9 @@ namespace KwlInbetriebnahme.Model
                             // A parameter is written only if every sub-ID value is present; one
                             // null entry rejects the whole parameter rather than writing a partial
                             // set.
-                            for (ushort subid = 0; subid < param2.SubIDCount; subid++)
+                            for (ushort subid = 0; subid < filePara.SubIDCount; subid++)
                             {
-                                if (param2.Values[subid] == null)
+                                if (filePara.Values[subid] == null)
                                 {
                                     reject = true;
                                 }
@@ -186,7 +186,7 @@ namespace KwlInbetriebnahme.Model
                             }
 
                             // Parameter schreiben
-                            param3.WriteToDevice(param2.Values);
+                            devicePara.WriteToDevice(filePara.Values);
                             // Short pause between writes gives the device time between consecutive
                             // parameters.
                             Thread.Sleep(50);
@@ -213,7 +213,7 @@ namespace KwlInbetriebnahme.Model
                 }
                 finally
                 {
-                    param.WriteToDevice("0");
+                    transferFlag.WriteToDevice("0");
                 }
         }
         /// <summary>
