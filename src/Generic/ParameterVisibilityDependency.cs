@@ -47,20 +47,20 @@ namespace KwlInbetriebnahme.Generic
                                 {
                                     read_value = read_value.Remove(0, 2);
                                 }
-                                uint value_as_unit;
+                                uint value_as_uint;
                                 float value_as_float;
                                 // The text is parsed both as hex and as float, and either nonzero
                                 // result counts. "0x10" becomes "10", which is hex 16, so the
                                 // result is true. "1.5" fails the hex parse but gives float 1.5,
                                 // so the result is also true. A failed TryParse leaves its output
                                 // at 0.
-                                uint.TryParse(read_value, NumberStyles.HexNumber, null, out value_as_unit);
+                                uint.TryParse(read_value, NumberStyles.HexNumber, null, out value_as_uint);
                                 float.TryParse(read_value, out value_as_float);
                                 if (read_value != null && value_as_float != 0.0f)
                                 {
                                     return true;
                                 }
-                                else if (read_value != null && value_as_unit != 0)
+                                else if (read_value != null && value_as_uint != 0)
                                 {
                                     return true;
                                 }
@@ -72,13 +72,13 @@ namespace KwlInbetriebnahme.Generic
                                 {
                                     read_value_zero = read_value_zero.Remove(0, 2);
                                 }
-                                uint value_as_unit_zero;
+                                uint value_as_uint_zero;
                                 float value_as_float_zero;
                                 // As with IsNotZero, the text is parsed both as hex and as float,
                                 // and it counts as zero only when both results are 0.
-                                uint.TryParse(read_value_zero, NumberStyles.HexNumber, null, out value_as_unit_zero);
+                                uint.TryParse(read_value_zero, NumberStyles.HexNumber, null, out value_as_uint_zero);
                                 float.TryParse(read_value_zero, out value_as_float_zero);
-                                if (read_value_zero != null && value_as_float_zero == 0.0f && value_as_unit_zero == 0)
+                                if (read_value_zero != null && value_as_float_zero == 0.0f && value_as_uint_zero == 0)
                                 {
                                     return true;
                                 }

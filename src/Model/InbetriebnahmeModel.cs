@@ -423,12 +423,12 @@ namespace KwlInbetriebnahme.Model
                 CryptoStream csReader = new CryptoStream(fileReader, aesProvider.CreateDecryptor(), CryptoStreamMode.Read);
                 var archive = new ZipArchive(csReader, ZipArchiveMode.Read);
 
-                foreach (var x in archive.Entries)
+                foreach (var entry in archive.Entries)
                 {
-                    BinaryReader reader = new BinaryReader(x.Open(), Encoding.UTF7);
+                    BinaryReader reader = new BinaryReader(entry.Open(), Encoding.UTF7);
                     // The entry is read fully into memory and decoded as UTF-7 unless a byte order
                     // mark says otherwise.
-                    StreamReader streamReader = new StreamReader(new MemoryStream(reader.ReadBytes((int)x.Length)), Encoding.UTF7);
+                    StreamReader streamReader = new StreamReader(new MemoryStream(reader.ReadBytes((int)entry.Length)), Encoding.UTF7);
 
                     var xmlSerializer = new XmlSerializer(typeof(Model));
                     Model returnModel = (Model)xmlSerializer.Deserialize(streamReader);

@@ -366,7 +366,7 @@ namespace KwlInbetriebnahme.Model
 
 			DeviceStatus = crawler.ReadFromDevice<byte>(this.EnOceanDeviceStatusParaId, this.SubId);
 
-			string dummy = CreateValueString(Identifier, dev, crawler);
+			string val = CreateValueString(Identifier, dev, crawler);
 			string name = CreateNameString(Identifier, dev, crawler);
 
 			if (Application.Current != null)
@@ -376,7 +376,7 @@ namespace KwlInbetriebnahme.Model
 					Application.Current.Dispatcher.Invoke(
 						new Func<string>(() =>
 						{
-							return RawValue = dummy;
+							return RawValue = val;
 						}));
 
 					Application.Current.Dispatcher.Invoke(

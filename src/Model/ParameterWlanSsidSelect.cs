@@ -107,7 +107,7 @@ namespace KwlInbetriebnahme.Model
 
 			// Both strings are built here, on the reading thread, before being handed to the
 			// dispatcher.
-			string dummy = CreateValueString(Identifier, dev, crawler);
+			string val = CreateValueString(Identifier, dev, crawler);
 			string name = CreateNameString(Identifier, dev, crawler);
 
 			if (Application.Current != null)
@@ -117,7 +117,7 @@ namespace KwlInbetriebnahme.Model
 					Application.Current.Dispatcher.Invoke(
 						new Func<string>(() =>
 						{
-							return RawValue = dummy;
+							return RawValue = val;
 						}));
 
 					Application.Current.Dispatcher.Invoke(

@@ -15,11 +15,11 @@ namespace KwlInbetriebnahme.Views
         #region Class variables
 
         /// <summary>
-        /// The interpolated string has no holes, so it is the plain name "Title"; it must match the
-        /// CLR wrapper for bindings to work. Default is an empty string.
+        /// Registered under the name "Title", which must match the CLR wrapper for bindings to work.
+        /// Default is an empty string.
         /// </summary>
         public static DependencyProperty TitleProperty =
-            DependencyProperty.Register ($"Title", typeof(string), typeof(ParameterZpDaySelectionView),
+            DependencyProperty.Register ("Title", typeof(string), typeof(ParameterZpDaySelectionView),
                 new UIPropertyMetadata(String.Empty));
 
         #endregion Class variables
