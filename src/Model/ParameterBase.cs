@@ -233,10 +233,10 @@ namespace KwlInbetriebnahme.Model
         }
 
         /// <summary>
-        /// Sets RawValue from the crawler: with sub-IDs all of them joined by "|", otherwise the
+        /// The raw text from the crawler: with sub-IDs all of them joined by "|", otherwise the
         /// single SubId.
         /// </summary>
-        protected void ReadRawValue(ParameterCrawler crawler)
+        protected string ReadRawValue(ParameterCrawler crawler)
         {
             string val = "";
             if (SubIdCount > 0)
@@ -251,7 +251,7 @@ namespace KwlInbetriebnahme.Model
             {
                 val = crawler.RawValue(ParaId, SubId);
             }
-            RawValue = val;
+            return val;
         }
 
         // Sends RawValue exactly as held, together with SubId. Value is never written, so

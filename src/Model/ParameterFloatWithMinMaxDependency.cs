@@ -25,8 +25,6 @@ namespace KwlInbetriebnahme.Model
         /// </summary>
         public override void ReadFromDevice(Device dev, Generic.ParameterCrawler crawler)
         {
-            string val = "";
-
             float minvalue;
             float maxvalue;
             float.TryParse(crawler.RawValue(this.MaxValueSourceParaId, this.MaxValueSourceSubId), out maxvalue);
@@ -34,21 +32,7 @@ namespace KwlInbetriebnahme.Model
             this.MinValue = minvalue;
             this.MaxValue = maxvalue;
 
-
-            // With sub-IDs, RawValue joins all of them with "|"; otherwise it holds only the
-            // single SubId.
-            if (this.SubIdCount > 0)
-            {
-                for (ushort i = 0; i < this.SubIdCount; i++)
-                {
-                    if (i != 0) val += "|";
-                    val += crawler.RawValue(this.ParaId, i);
-                }
-            }
-            else
-            {
-                val = crawler.RawValue(this.ParaId, this.SubId);
-            }
+            string val = ReadRawValue(crawler);
             if (System.Windows.Application.Current != null)
             {
                 // Unlike the sibling classes, a dispatcher failure here is not caught.

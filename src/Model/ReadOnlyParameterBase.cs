@@ -19,7 +19,7 @@ namespace KwlInbetriebnahme.Model
 
         public override void ReadFromDevice(Device dev, ParameterCrawler crawler)
         {
-            ReadRawValue(crawler);
+            RawValue = ReadRawValue(crawler);
         }
     }
 
